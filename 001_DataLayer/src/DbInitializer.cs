@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Data.Entity;
 using System.Data.Entity.Migrations;
 using DataLayer.Models;
@@ -19,15 +20,16 @@ namespace DataLayer
         {
             try
             {
-                // AddOrUpdate matches on Id, so running Seed again updates the row with Id 1
-                // instead of adding a second one.
+                // Migrations run Seed at every start; a database that holds a configuration is
+                // already seeded, and its rows and AccessID stay as they are.
+                if (context.Configs.Any())
+                    return;
                 context.Globals.AddOrUpdate(r => r.Id, new Global[]
                 {
                     new Global { Id = 1, Version = 199, UiCommand = (byte)Enums.Request.Idle, LastConnectRequest = 0 }
                 });
 
-                // The new config carries no Id, so the match on Id depends on the default key
-                // value; AccessID is drawn fresh with RandomString(8) each time Seed runs.
+                // The AccessID is drawn once, with RandomString(8).
                 context.Configs.AddOrUpdate(r => r.Id, new HiTrackConfig[]
                 {
                     new HiTrackConfig { LastUpdateBy="Installer", LastUpdated=DateTime.Now, LogDaysToKeep=30, SessionTimeout=120,
@@ -35,8 +37,6 @@ namespace DataLayer
                         EnableBatchRequests=false, AccessID=M02BatchRequests.RandomString(8)
                     }
                 });
-                // The log row also gets its Id only by default, so a later seed may write another
-                // "Database seeded." entry or overwrite the first one.
                 context.LogMessages.AddOrUpdate(r => r.Id, new LogMessage[]
                 {
                     new LogMessage { TimeStamp=DateTime.Now, Severity=(byte)Severity.Information, Message="Database seeded." }
