@@ -5,7 +5,7 @@ using Xunit;
 namespace BackEnd.Tests
 {
     /// <summary>
-    /// RestartService.exe on the stand-in service manager.
+    /// RestartService.exe and UninstSvc.exe on the stand-in service manager.
     /// </summary>
     public class ServiceTests
     {
@@ -67,6 +67,30 @@ namespace BackEnd.Tests
             Assert.Equal("Stopped", Status("RulesTest"));
             Assert.Equal(0, Programs.Run("RestartService.exe", "RulesTest", "soon"));
             Assert.Equal("Running", Status("RulesTest"));
+        }
+
+        [Fact]
+        public void UninstSvcStopsAndUninstallsBothServices()
+        {
+            Install("HroSvpAgentSiteManager", "Running");
+            Install("HroSvpAgent", "Running");
+            Assert.Equal(0, Programs.Run("UninstSvc.exe"));
+            Assert.False(File.Exists(Programs.ServiceFile("HroSvpAgentSiteManager")));
+            Assert.False(File.Exists(Programs.ServiceFile("HroSvpAgent")));
+        }
+
+        [Fact]
+        public void UninstSvcSkipsMissingServiceAndProgram()
+        {
+            // HroSvpAgentSiteManager is not installed and BackSvc.exe is not there: HroSvpAgent is
+            // still stopped, and stays installed.
+            string dir = Directory.CreateDirectory(Path.Combine(Programs.ServicesDir, "app")).FullName;
+            foreach (var file in new[] { "UninstSvc.exe", "Hosts.dll", "FrontSvc.exe" })
+                File.Copy(file, Path.Combine(dir, file), true);
+            File.Delete(Programs.ServiceFile("HroSvpAgentSiteManager"));
+            Install("HroSvpAgent", "Running");
+            Assert.Equal(0, Programs.Run(Path.Combine(dir, "UninstSvc.exe")));
+            Assert.Equal("Stopped", Status("HroSvpAgent"));
         }
     }
 }

@@ -22,10 +22,9 @@ namespace UninstSvc
         public Form1()
         {
             InitializeComponent();
-            ProcessModule procModule = Process.GetCurrentProcess().MainModule;
             // The service programs are looked up beside this helper's own exe, whatever the
             // current directory is.
-            installDir = System.IO.Path.GetDirectoryName(procModule.FileName);
+            installDir = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
         }
 
         protected override void Dispose( bool disposing )
