@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Data.Entity.Validation;
 using System.IO;
 using System.Linq;
@@ -48,6 +50,37 @@ namespace BackEnd.Tests
             Assert.True(settings.EnableMicrocodePolling);
         }
 
+        /// <summary>
+        /// Queues a request on the same connection just before the second command on the queue,
+        /// that is, after GetDumpRequests has read it.
+        /// </summary>
+        class LateRequest : DbCommandInterceptor
+        {
+            int seen;
+
+            void Queue(DbCommand command)
+            {
+                if (!command.CommandText.Contains("DumpRequests") || ++seen != 2)
+                    return;
+                using (var insert = command.Connection.CreateCommand())
+                {
+                    insert.Transaction = command.Transaction;
+                    insert.CommandText = "INSERT INTO DumpRequests (Submitted, SerialNumber, DumpType) VALUES (@submitted, @serial, 0)";
+                    foreach (var value in new object[] { DateTime.Now, "late" })
+                    {
+                        var parameter = insert.CreateParameter();
+                        parameter.ParameterName = value is string ? "@serial" : "@submitted";
+                        parameter.Value = value;
+                        insert.Parameters.Add(parameter);
+                    }
+                    insert.ExecuteNonQuery();
+                }
+            }
+
+            public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> context) { Queue(command); }
+            public override void NonQueryExecuting(DbCommand command, DbCommandInterceptionContext<int> context) { Queue(command); }
+        }
+
         [Fact]
         public void DumpRequestsComeBackOldestFirstAndLeaveTheQueue()
         {
@@ -67,6 +100,20 @@ namespace BackEnd.Tests
             }));
             Assert.Equal(new[] { "C", "A", "B" }, DumpManager.GetDumpRequests().Select(r => r.SerialNumber));
             Assert.Empty(DumpManager.GetDumpRequests());
+
+            // A request queued after the read is neither returned nor deleted.
+            Assert.True(DumpManager.AddDumpRequests(new List<DumpRequest> { new DumpRequest { Submitted = now, SerialNumber = "A" } }));
+            var late = new LateRequest();
+            DbInterception.Add(late);
+            try
+            {
+                Assert.Equal(new[] { "A" }, DumpManager.GetDumpRequests().Select(r => r.SerialNumber));
+            }
+            finally
+            {
+                DbInterception.Remove(late);
+            }
+            Assert.Equal(new[] { "late" }, DumpManager.GetDumpRequests().Select(r => r.SerialNumber));
         }
 
         [Fact]

@@ -13,12 +13,12 @@ namespace DataLayer
         /// <returns>The current configuration.</returns>
         public static Models.HiTrackConfig Current
         {
-            // Each read opens a new HiTrackDb and queries again, so callers see the latest stored
-            // settings rather than a cached copy.
+            // Each read opens a new HiTrackDb, disposed after the query, so callers see the latest
+            // stored settings rather than a cached copy.
             get
             {
-                Models.HiTrackDb mgr = new Models.HiTrackDb();
-                return mgr.GetCurrentConfig();
+                using (Models.HiTrackDb mgr = new Models.HiTrackDb())
+                    return mgr.GetCurrentConfig();
             }
         }
 

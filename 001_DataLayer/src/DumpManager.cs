@@ -46,19 +46,22 @@ namespace DataLayer
             {
                 // A fresh context is used because the failed one still holds the rejected requests
                 // and would try to save them again.
-                var mgr = new HiTrackDb();
-                mgr.LogMessages.Add(new LogMessage
+                // A failing database fails this log too; the method still returns false.
+                try
                 {
-                    TimeStamp = DateTime.Now,
-                    Severity = (byte)Enums.Severity.Warning,
-                    User = "HRO SPA",
-                    Message = string.Format("Failed to add {0} pending dump requests due to {1}: {2}", requests == null ? 0 : requests.Count, ex.GetType(), ex.Message)
-                });
-                // This save is not guarded, so a failing database makes the method throw instead
-                // of returning false.
-                mgr.SaveChanges();
+                    var mgr = new HiTrackDb();
+                    mgr.LogMessages.Add(new LogMessage
+                    {
+                        TimeStamp = DateTime.Now,
+                        Severity = (byte)Enums.Severity.Warning,
+                        User = "HRO SPA",
+                        Message = string.Format("Failed to add {0} pending dump requests due to {1}: {2}", requests == null ? 0 : requests.Count, ex.GetType(), ex.Message)
+                    });
+                    mgr.SaveChanges();
+                }
+                catch (Exception) { }
             }
-            // Reached only after the exception was logged.
+            // Reached only after the exception was handled.
             return false;
         }
 
@@ -75,25 +78,27 @@ namespace DataLayer
                 var mgr = new HiTrackDb();
                 // Requests come back oldest first, with ties broken by serial number.
                 result.AddRange(mgr.DumpRequests.OrderBy(x => x.Submitted).ThenBy(x => x.SerialNumber).ToList());
-                // Rows are removed from the same context that read them; a request added between
-                // the read and SaveChanges may be deleted without being returned.
-                foreach (var x in mgr.DumpRequests)
+                // Only the rows read above are removed; a request added since stays queued.
+                foreach (var x in result)
                     mgr.DumpRequests.Remove(x);
                 mgr.SaveChanges();
             }
             catch (Exception ex)
             {
-                var mgr = new HiTrackDb();
-                mgr.LogMessages.Add(new LogMessage
+                // Like the handler above, a failing log still returns null.
+                try
                 {
-                    TimeStamp = DateTime.Now,
-                    Severity = (byte)Enums.Severity.Warning,
-                    User = "HRO SPA",
-                    Message = string.Format("Failed to read pending dump requests: {0}", ex.Message)
-                });
-                // Like the handler above, this save is not guarded and can throw out of the
-                // method.
-                mgr.SaveChanges();
+                    var mgr = new HiTrackDb();
+                    mgr.LogMessages.Add(new LogMessage
+                    {
+                        TimeStamp = DateTime.Now,
+                        Severity = (byte)Enums.Severity.Warning,
+                        User = "HRO SPA",
+                        Message = string.Format("Failed to read pending dump requests: {0}", ex.Message)
+                    });
+                    mgr.SaveChanges();
+                }
+                catch (Exception) { }
                 return null;
             }
             return result;

@@ -18,22 +18,28 @@ namespace DataLayer
         {
             try
             {
-                var db = new HiTrackDb();
-
-                // Takes whichever row the query returns first, with no ordering; null when the
-                // table is empty, which callers cannot tell apart from a read failure.
-                return db.SiteMgrSettings.FirstOrDefault();
+                using (var db = new HiTrackDb())
+                {
+                    // Takes whichever row the query returns first, with no ordering; null when the
+                    // table is empty, which callers cannot tell apart from a read failure.
+                    return db.SiteMgrSettings.FirstOrDefault();
+                }
             }
             catch (Exception ex)
             {
                 // don't call Log(ex) here because it will also call GetSettings potentially causing a loop if the exception did not originate with the database
-                var db = new HiTrackDb();
-                // Writes straight to the log table rather than through the usual logging path, so
-                // a logging path that reads settings cannot recurse back into this method.
-                db.LogMessages.Add(new LogMessage{TimeStamp=DateTime.Now, Severity=1,User="HRO SPA",Message=$"Service Processor Agent failed to read Site Manager settings: {ex.Message}"});
-                // If the database itself is unreachable this save throws too, and that exception
-                // escapes to the caller.
-                db.SaveChanges();
+                // If the database itself is unreachable this log fails too; null is still returned.
+                try
+                {
+                    using (var db = new HiTrackDb())
+                    {
+                        // Writes straight to the log table rather than through the usual logging path, so
+                        // a logging path that reads settings cannot recurse back into this method.
+                        db.LogMessages.Add(new LogMessage{TimeStamp=DateTime.Now, Severity=1,User="HRO SPA",Message=$"Service Processor Agent failed to read Site Manager settings: {ex.Message}"});
+                        db.SaveChanges();
+                    }
+                }
+                catch (Exception) { }
                 return null;
             }
         }
@@ -48,25 +54,29 @@ namespace DataLayer
         {
             try
             {
-                var db = new HiTrackDb();
-                // Uses the row with the highest Id; First throws when the table is empty, which
-                // lands in the catch below and is logged.
-                var settings = db.GetCurrentSiteMgrSettings();
+                using (var db = new HiTrackDb())
+                {
+                    // Uses the row with the highest Id; First throws when the table is empty, which
+                    // lands in the catch below and is logged.
+                    var settings = db.GetCurrentSiteMgrSettings();
 
-                settings.EnableDumpPolling = dumpPolling;
-                settings.EnableMicrocodePolling = microcodePolling;
-                settings.LastUpdateBy = updatedBy;
-                // Local time, matching the TimeStamp used for log messages.
-                settings.LastUpdated = DateTime.Now;
-                db.SaveChanges();
+                    settings.EnableDumpPolling = dumpPolling;
+                    settings.EnableMicrocodePolling = microcodePolling;
+                    settings.LastUpdateBy = updatedBy;
+                    // Local time, matching the TimeStamp used for log messages.
+                    settings.LastUpdated = DateTime.Now;
+                    db.SaveChanges();
+                }
             }
             catch (Exception ex)
             {
-                var db = new HiTrackDb();
-                // A failed update is only logged; the caller gets no signal that the settings were
-                // left unchanged.
-                db.LogMessages.Add(new LogMessage { TimeStamp = DateTime.Now, Severity = 1, User = "HRO SPA", Message = $"Service Processor Agent failed to set Site Manager settings: {ex.Message}" });
-                db.SaveChanges();
+                using (var db = new HiTrackDb())
+                {
+                    // A failed update is only logged; the caller gets no signal that the settings were
+                    // left unchanged.
+                    db.LogMessages.Add(new LogMessage { TimeStamp = DateTime.Now, Severity = 1, User = "HRO SPA", Message = $"Service Processor Agent failed to set Site Manager settings: {ex.Message}" });
+                    db.SaveChanges();
+                }
             }
         }
     }
