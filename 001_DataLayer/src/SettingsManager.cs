@@ -35,7 +35,7 @@ namespace DataLayer
                     {
                         // Writes straight to the log table rather than through the usual logging path, so
                         // a logging path that reads settings cannot recurse back into this method.
-                        db.LogMessages.Add(new LogMessage{TimeStamp=DateTime.Now, Severity=1,User="HRO SPA",Message=$"Service Processor Agent failed to read Site Manager settings: {ex.Message}"});
+                        db.LogMessages.Add(new LogMessage{TimeStamp=DateTime.Now, Severity=(byte)Enums.Severity.Warning,User="HRO SPA",Message=$"Service Processor Agent failed to read Site Manager settings: {ex.Message}"});
                         db.SaveChanges();
                     }
                 }
@@ -74,7 +74,7 @@ namespace DataLayer
                 {
                     // A failed update is only logged; the caller gets no signal that the settings were
                     // left unchanged.
-                    db.LogMessages.Add(new LogMessage { TimeStamp = DateTime.Now, Severity = 1, User = "HRO SPA", Message = $"Service Processor Agent failed to set Site Manager settings: {ex.Message}" });
+                    db.LogMessages.Add(new LogMessage { TimeStamp = DateTime.Now, Severity = (byte)Enums.Severity.Warning, User = "HRO SPA", Message = $"Service Processor Agent failed to set Site Manager settings: {ex.Message}" });
                     db.SaveChanges();
                 }
             }

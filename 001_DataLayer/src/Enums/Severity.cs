@@ -1,7 +1,7 @@
 namespace DataLayer.Enums
 {
     /// <summary>
-    /// Severity of a LogMessage, stored as a byte; SettingsManager writes 1 for a warning.
+    /// Severity of a LogMessage, stored as a byte.
     /// </summary>
     public enum Severity : byte
     {

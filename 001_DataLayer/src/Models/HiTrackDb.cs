@@ -49,7 +49,7 @@ namespace DataLayer.Models
             var global = this.Globals.Find(1);
             // Bumping Version lets readers of the shared row notice that it changed.
             global.Version++;
-            global.UiCommand = 0;
+            global.UiCommand = (byte)Enums.Request.Idle;
             this.SaveChanges();
         }
         
