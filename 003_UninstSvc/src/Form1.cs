@@ -132,13 +132,8 @@ namespace UninstSvc
                 // Init install thing
                 AssemblyInstaller myAssemblyInstaller = new AssemblyInstaller(vstrPath, astrVar);
 
-                // Init uninstall context
-                IDictionary isDict;
-
-                isDict = null;
-
-                // The uninstall is now called
-                myAssemblyInstaller.Uninstall(isDict);
+                // The uninstall is now called, with no saved state
+                myAssemblyInstaller.Uninstall(null);
             }
             catch (System.ArgumentException)
             {
@@ -165,13 +160,8 @@ namespace UninstSvc
                 // Init install thing
                 AssemblyInstaller myAssemblyInstaller = new AssemblyInstaller(vstrPath, astrVar);
 
-                // Init uninstall context
-                IDictionary isDict;
-
-                isDict = null;
-
-                // The uninstall is now called
-                myAssemblyInstaller.Uninstall(isDict);
+                // The uninstall is now called, with no saved state
+                myAssemblyInstaller.Uninstall(null);
             }
             catch (System.ArgumentException)
             {
