@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -7,7 +6,6 @@ using System.Windows.Forms;
 using System.ServiceProcess;
 using System.Configuration.Install;
 using System.IO;
-using System.Diagnostics;
 
 namespace UninstSvc
 {
