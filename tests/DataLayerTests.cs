@@ -66,10 +66,10 @@ namespace BackEnd.Tests
                 {
                     insert.Transaction = command.Transaction;
                     insert.CommandText = "INSERT INTO DumpRequests (Submitted, SerialNumber, DumpType) VALUES (@submitted, @serial, 0)";
-                    foreach (var value in new object[] { DateTime.Now, "late" })
+                    foreach (var (name, value) in new (string, object)[] { ("@submitted", DateTime.Now), ("@serial", "late") })
                     {
                         var parameter = insert.CreateParameter();
-                        parameter.ParameterName = value is string ? "@serial" : "@submitted";
+                        parameter.ParameterName = name;
                         parameter.Value = value;
                         insert.Parameters.Add(parameter);
                     }
